@@ -152,10 +152,6 @@ public class LevelManager : MonoBehaviour
 		SetHealth();
 		Cam1.enabled = true;
 		Cam2.enabled = false;
-		// These copies run before the mission block sets targets and timeRemaining, so they
-		// capture the values from before it, not the mission's.
-		totaltargets = targets;
-		totalTime = timeRemaining;
 		Setscore();
 		Setscore2();
 		unisc = MainMenu.unisc;
@@ -351,7 +347,8 @@ public class LevelManager : MonoBehaviour
 			
 		}
 		
-		
+		totaltargets = targets;
+		totalTime = timeRemaining;
     }
 	
 	/// <summary>
