@@ -423,13 +423,13 @@ public class LevelManager : MonoBehaviour
     }
 	
 	/// <summary>
-	/// Overwrites TotalScore with scorePoints, which UpdateScr keeps equal to the running total.
+	/// Saves the running total, prevScore, as TotalScore.
 	/// </summary>
 	void MarkLevelCompleted()
 	{
 		MadLevelManager.MadLevelProfile.SetCompleted(MadLevelManager.MadLevel.currentLevelName, true);
 		
-		PlayerPrefs.SetInt("TotalScore", scorePoints);
+		PlayerPrefs.SetInt("TotalScore", prevScore);
 		completed = true;
 	}
 	
