@@ -247,7 +247,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Length of one frame when a host runs frames for a while.
 		/// </summary>
-		public const float step = 0.1f;
+		const float step = 0.1f;
 		/// <summary>
 		/// Text of the button that the host clicks in the next frame's OnGUI.
 		/// </summary>
