@@ -17,20 +17,18 @@ public static class Scenes
 	/// <summary>
 	/// Build index 0; flags names the ones on, e.g. "saves credits".
 	/// </summary>
-	public static MainMenu Menu(string flags)
+	public static void Menu(string flags)
 	{
 		string[] on = flags.Split(' ');
-		MainMenu menu = null;
 		Engine.LoadScene(0, () =>
 		{
-			menu = new GameObject("Menu").AddComponent<MainMenu>();
+			MainMenu menu = new GameObject("Menu").AddComponent<MainMenu>();
 			menu.EnableSaves = on.Contains("saves");
 			menu.EnableLevelChoice = on.Contains("levels");
 			menu.EnableCredits = on.Contains("credits");
 			menu.EnableLines = on.Contains("lines");
 			menu.Credits = "Made by the team$Thanks for playing";
 		});
-		return menu;
 	}
 
 	/// <summary>
