@@ -599,10 +599,11 @@ public class LevelManager : MonoBehaviour
 		Setscore2();
 		// Reads the static playerH, not PlayerHealth, so the bar and death are driven by different
 		// values.
-		if (playerH <= 0)
+		if (playerH <= 0 && isBusy == false)
 		{
 			GameObject.FindGameObjectWithTag("Player").SendMessage("Die");
 			StartCoroutine(WaitThreeSeconds());
+			isBusy = true;
 		}
 		// The timer stops decreasing once it reaches zero, but it can go a frame's delta below
 		// zero.
@@ -642,6 +643,7 @@ public class LevelManager : MonoBehaviour
 		{
 			StartCoroutine(WaitTwoSeconds());
 			MarkLevelCompleted();
+			isBusy = true;
 		}
 		
 		if (timebomb > 0)
@@ -657,10 +659,11 @@ public class LevelManager : MonoBehaviour
 			Canvases[5].GetComponent<Canvas>();
 			StartCoroutine(TimeRunningOut());
 		}
-		// Runs every frame once time is up, starting a new lose sequence each frame.
-		if (timeRemaining <= 0)
+		// Once time is up, starts the lose sequence unless the mission is already won or lost.
+		if (timeRemaining <= 0 && isBusy == false)
 		{
 			StartCoroutine(WaitThreeSeconds());
+			isBusy = true;
 		}
 		
 		// Hide the intro dialogs after about 5 s of mission time, measured from each mission's

@@ -8,8 +8,8 @@ public class MissionTests
 
 	class DieReceiver : MonoBehaviour
 	{
-		public bool died;
-		void Die() => died = true;
+		public int died;
+		void Die() => died++;
 	}
 
 	[Fact]
@@ -105,16 +105,26 @@ public class MissionTests
 	}
 
 	[Fact]
+	public void LateWinIsNotFollowedByTheLoseCanvas()
+	{
+		LevelManager mission = Scenes.Mission("M1");
+		Engine.Run(74.5f);
+		mission.UpdateTarget(3);
+		Engine.Run(4);
+		Assert.Equal("2 3", Scenes.Enabled(mission.Canvases));
+	}
+
+	[Fact]
 	public void DeathTellsThePlayerToDieAndLoses()
 	{
 		LevelManager mission = Scenes.Mission("M1");
 		DieReceiver player = mission.gameObject.AddComponent<DieReceiver>();
 		LevelManager.playerH = 0;
 		Engine.Frame(0);
-		Assert.True(player.died);
 		Assert.True(mission.Cam2.enabled);
 		Engine.Run(3.1f);
 		Assert.True(mission.Canvases[1].enabled);
+		Assert.Equal(1, player.died);
 	}
 
 	[Fact]
