@@ -443,7 +443,6 @@ public class LevelManager : MonoBehaviour
 		prevScore = prevScore + scr;
 		scorePoints = prevScore;
 		Levelscore.text = z.ToString();
-		Canvases[4].GetComponent<Canvas>();
 		StartCoroutine(YouGotScore());
     }
 	
@@ -656,7 +655,6 @@ public class LevelManager : MonoBehaviour
 		// Each frame in this 4-second window starts another TimeRunningOut coroutine.
 		if (timeRemaining < 10 && timeRemaining > 6)
 		{
-			Canvases[5].GetComponent<Canvas>();
 			StartCoroutine(TimeRunningOut());
 		}
 		// Once time is up, starts the lose sequence unless the mission is already won or lost.
