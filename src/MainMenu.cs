@@ -189,8 +189,7 @@ public class MainMenu : MonoBehaviour
 			GUILayout.BeginArea(new Rect(Screen.width/3, Screen.height/2.5f - 30, Screen.width/3, Screen.height/2));
 			if (EnableLines)
 			{
-				string[] split = new string[] {};
-				split = Credits.Split('$');
+				string[] split = Credits.Split('$');
 				string newCredits = string.Empty;
 				// Each "$" becomes a newline, and a trailing newline is always added, e.g. "A$B"
 				// shows as "A\nB\n".
